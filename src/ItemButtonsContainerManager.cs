@@ -32,7 +32,7 @@ public class ItemButtonsContainerManager : MonoBehaviour
 		_itemButtonsDict = new Dictionary<string, ItemButton>();
 		for (int i = 0; i < itemAssetsList.Count; ++i)
 		{
-			var itemButton = (ItemButton)GameObject.Instantiate(ItemButtonPrefab);
+			var itemButton = GameObject.Instantiate(ItemButtonPrefab);
 			itemButton.ItemAsset = itemAssetsList[i];
 			itemButton.Sprite.SetSprite(itemAssetsList[i].ButtonSpriteCollection.spriteCollection, itemAssetsList[i].ButtonSpriteId);
 			itemButton.Unlock(true);
