@@ -140,10 +140,9 @@ public class ItemButtonsContainerManager : MonoBehaviour
 		// The sprite dimensions are in texels, so the world height is divided by the texel size.
 		dimensions.y = viewSizeY / texelSize.y;
 		ScrollBackgroundSprite.dimensions = dimensions;		
-		// This reuses the vector to place the mask at the bottom edge of the view.
-		boxColliderCenter = BottomMask.transform.localPosition;
-		boxColliderCenter.y = -viewSizeY;
-		BottomMask.transform.localPosition = boxColliderCenter;
+		var bottomMaskPosition = BottomMask.transform.localPosition;
+		bottomMaskPosition.y = -viewSizeY;
+		BottomMask.transform.localPosition = bottomMaskPosition;
 	}
 	
 	private void AnimateIn()
