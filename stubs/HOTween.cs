@@ -41,7 +41,7 @@ namespace Holoville.HOTween
 		internal Func<Vector3, Vector3> EndOf;
 		internal float DelayTime;
 		internal EaseType EaseType;
-		public TweenParms Prop(string localPosition, object endValue) { EndOf = endValue is Plugins.ABSTweenPlugin plugin ? plugin.EndOf : v => (Vector3)endValue; return this; }
+		public TweenParms Prop(string propertyName, object endValue) { EndOf = endValue is Plugins.ABSTweenPlugin plugin ? plugin.EndOf : v => (Vector3)endValue; return this; }
 		public TweenParms Delay(float delay) { DelayTime = delay; return this; }
 		public TweenParms Ease(EaseType easeType) { EaseType = easeType; return this; }
 	}
